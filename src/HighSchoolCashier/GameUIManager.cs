@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace HighSchoolCashier
+{
+    /// <summary>
+    /// Holds no fields or behaviour of its own.
+    /// </summary>
+    public class GameUIManager : MonoBehaviour
+    {
+    }
+}
