@@ -129,6 +129,7 @@ namespace HighSchoolCashier
             {
                 food[foodIndex[i]].gameObject.SetActive(true);
                 activeItems.Add(food[foodIndex[i]]);
+                food[foodIndex[i]].cost = PlayerStats.prices[food[foodIndex[i]].itemNo];
                 x = positions[i].transform.position.x;
                 y = positions[i].transform.position.y;
 

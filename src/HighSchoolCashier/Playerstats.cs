@@ -80,15 +80,18 @@ namespace HighSchoolCashier
             }
 
 
-            // These arrays are rebuilt after Load, so any stars and scores Load just read are
-            // replaced by zeros sized to levelCount; levelCount is 0 when the Progression asset is
-            // missing.
-            levelStars = new int[levelCount];
-            levelScore = new int[levelCount];
-            for (int i = 0; i < levelStars.Length; i++)
+            // The stars and scores Load just read are kept when they fit levelCount; otherwise
+            // they are rebuilt as zeros sized to levelCount, which is 0 when the Progression asset
+            // is missing.
+            if (levelStars == null || levelStars.Length != levelCount || levelScore.Length != levelCount)
             {
-                levelStars[i] = 0;
-                levelScore[i] = 0;
+                levelStars = new int[levelCount];
+                levelScore = new int[levelCount];
+                for (int i = 0; i < levelStars.Length; i++)
+                {
+                    levelStars[i] = 0;
+                    levelScore[i] = 0;
+                }
             }
 
         }

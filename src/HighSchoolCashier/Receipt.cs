@@ -21,6 +21,13 @@ namespace HighSchoolCashier
         public GameObject walletPosition;
         public GameObject walletParentReference;
 
+        void Awake()
+        {
+            if (instance == null)
+                instance = this;
+            else if (instance != this)
+                Destroy(gameObject);
+        }
       
         public void SpawnReceipt()
         {
