@@ -64,8 +64,8 @@ namespace HighSchoolCashier
             totalStars = 0;
             Load();
             Debug.Log("First Time: " + firstTime);
-            // Load leaves firstTime at 0 when no "levelscore" array is stored, so this branch also
-            // runs if shop values were saved without ever calling Save.
+            // Load leaves firstTime at 0 when no first-launch flag is stored, so this branch runs
+            // only on the first launch.
             if (firstTime == 0)
             {
                 coins = 25;
@@ -135,9 +135,9 @@ namespace HighSchoolCashier
         public static void Load()
         {
             Debug.Log(PlayerPrefs.GetInt("coins") + " are total coins");
-            // An empty stored "levelscore" array is taken as no save at all, and every field keeps
+            // Without the stored first-launch flag there is no save at all, and every field keeps
             // the value it had before the call.
-            if (PlayerPrefsX.GetIntArray("levelscore").Length != 0)
+            if (PlayerPrefs.GetInt("firstTime") != 0)
             {
                 levelScore = PlayerPrefsX.GetIntArray("levelscore");
                 levelStars = PlayerPrefsX.GetIntArray("levelstars");
