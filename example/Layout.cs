@@ -65,6 +65,7 @@ namespace Host
             shop.trayTab = Picture("TrayTab", shop.gameObject).gameObject;
             shop.coinTab = Picture("CoinTab", shop.gameObject).gameObject;
             shop.removeAdTab = Picture("RemoveAdTab", shop.gameObject).gameObject;
+            foreach (GameObject tab in new[] { shop.candyTab, shop.trayTab, shop.coinTab, shop.removeAdTab }) tab.SetActive(false);
             shop.removeAdsButton = Picture("RemoveAdsButton", shop.gameObject).gameObject;
             shop.removeAdsButton.AddComponent<Button>();
             shop.removeAdsButton.AddComponent<Animator>();
