@@ -77,7 +77,7 @@ namespace Host
                 Text text = go.GetComponent<Text>();
                 Image image = go.GetComponent<Image>();
                 AudioSource source = go.GetComponent<AudioSource>();
-                if (text != null && text.enabled && text.text.Length > 0)
+                if (text != null && text.enabled && !string.IsNullOrEmpty(text.text))
                     Console.WriteLine(go.name + ": \"" + text.text.Replace("\n", "\\n") + "\"");
                 else if (image != null && image.enabled && image.fillAmount > 0)
                     Console.WriteLine(go.name + ": " + image.sprite.name + (image.fillAmount < 1 ? " " + image.fillAmount.ToString("0.00") : ""));
