@@ -105,7 +105,11 @@ namespace Host
             complete.coins = Label("RewardText", complete.gameObject);
             complete.grayStars = Enumerable.Range(1, 3).Select(i => Picture("GrayStar" + i, complete.gameObject).gameObject).ToArray();
             complete.stars = Enumerable.Range(1, 3).Select(i => Picture("Star" + i, complete.gameObject).gameObject).ToArray();
-            foreach (GameObject star in complete.stars) star.AddComponent<Animator>();
+            foreach (GameObject star in complete.stars)
+            {
+                star.AddComponent<Animator>();
+                star.SetActive(false);
+            }
             complete.particles = new GameObject[0];
             manager.levelComplete = complete;
 
@@ -122,8 +126,10 @@ namespace Host
             Level level = Panel("Level").AddComponent<Level>();
             GameObject hud = level.gameObject;
             level.uiTargetText = Label("ServedText", hud).gameObject;
-            level.coolCandyText = instructionsLabel(manager, "CandyCount", hud, true);
-            level.robotsText = instructionsLabel(manager, "RobotCount", hud, false);
+            // The gameplay counts of candy and robots are one label each, written by Level and by
+            // the instructions' gameplay fields alike.
+            level.coolCandyText = manager.levelInstructions.candyGamePlay = Label("CandyCount", hud);
+            level.robotsText = manager.levelInstructions.robotsGamePlay = Label("RobotCount", hud);
             level.traysText = Label("TrayCount", hud);
             level.coinsText = Label("CoinCount", hud);
             level.candy = Picture("Candy", hud, -8, 22).gameObject;
@@ -180,16 +186,6 @@ namespace Host
                 body.SetActive(false);
             }
             return level;
-        }
-
-        // The gameplay counts of candy and robots are one label each, written by Level and by the
-        // instructions' gameplay fields alike.
-        static Text instructionsLabel(GameManager manager, string name, GameObject parent, bool candy)
-        {
-            Text label = Label(name, parent);
-            if (candy) manager.levelInstructions.candyGamePlay = label;
-            else manager.levelInstructions.robotsGamePlay = label;
-            return label;
         }
 
         static void BuildRegister(Level level, GameObject dragging)

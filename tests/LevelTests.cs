@@ -71,9 +71,11 @@ namespace Tests
             StartLevel(0);
             Type("Level.Robot", "wait 5", "Level.Robot", "wait 75");
             Assert.Equal("+20", TextOf("RewardText"));
+            Assert.Equal(new[] { true, true, false }, new[] { "Star1", "Star2", "Star3" }.Select(star => Find<Transform>(star).gameObject.activeSelf));
             Assert.Equal(2, PlayerStats.levelStars[0]);
             Type("GameManager.BackToLevels", "GameManager.SelectLevel 0", "GameManager.PlayLevel", "wait 8", "Level.Robot", "wait 150");
             Assert.Equal("+10", TextOf("RewardText"));
+            Assert.Equal(new[] { true, false, false }, new[] { "Star1", "Star2", "Star3" }.Select(star => Find<Transform>(star).gameObject.activeSelf));
             Assert.Equal(2, PlayerStats.levelStars[0]);
             Assert.Equal(new[] { 2, 0, 0, 0, 0 }, PlayerPrefsX.GetIntArray("levelstars"));
         }

@@ -129,11 +129,11 @@ namespace HighSchoolCashier
         public void Unload()
         {
             Debug.Log("unloaded complete");
-            // Restores all three stars and gray stars for the next time the panel opens, so both
-            // arrays need at least three entries.
+            // Hides all three stars and restores the gray stars for the next time the panel opens,
+            // so both arrays need at least three entries.
             for (int i = 0; i < 3; i++)
             {
-                stars[i].SetActive(true);
+                stars[i].SetActive(false);
                 grayStars[i].SetActive(true);
                 stars[i].gameObject.GetComponentInParent<Animator>().enabled = false;
             }
