@@ -46,11 +46,6 @@ namespace UnityEngine
             loaded = quit = false;
         }
 
-        public static GameObject Find(string name)
-        {
-            return objects.FirstOrDefault(go => go.activeInHierarchy && go.name == name);
-        }
-
         public static void PressKey(KeyCode key)
         {
             pressed.Add(key);
