@@ -15,7 +15,7 @@ namespace Host
             string line;
             while (!Engine.quit && (line = Console.ReadLine()) != null)
             {
-                Commands.Type(line);
+                Engine.Try(() => Commands.Type(line));
                 Engine.Step();
             }
         }
