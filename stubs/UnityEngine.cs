@@ -28,13 +28,12 @@ namespace UnityEngine
         public override bool Equals(object other) { return ReferenceEquals(this, other); }
         public override int GetHashCode() { return base.GetHashCode(); }
 
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
+        public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation)
         {
-            GameObject source = original as GameObject ?? (original as Component).gameObject;
-            GameObject copy = source.Clone(new Dictionary<object, object>(), null);
+            GameObject copy = original.Clone(new Dictionary<object, object>(), null);
             copy.transform.position = position;
             copy.Awaken();
-            return copy as T ?? copy.GetComponent(typeof(T)) as T;
+            return copy;
         }
 
         public static void Destroy(Object obj, float t = 0)
