@@ -40,6 +40,9 @@ namespace Host
             }
         }
 
+        // The store's callbacks are no buttons: only the store calls them.
+        static readonly string[] storeCallbacks = typeof(IGSSInAppPurchases).GetMethods().Select(m => m.Name).ToArray();
+
         // A button may name a component on an inactive object, as a pause button names the pause
         // panel; an active object of that name comes first.
         static void Click(string call, string argument)
@@ -48,7 +51,7 @@ namespace Host
             MethodInfo method = null;
             Component component = Engine.Objects.Where(go => go.name == parts[0]).OrderBy(go => !go.activeInHierarchy)
                 .SelectMany(go => go.GetComponents<Component>())
-                .FirstOrDefault(c => (method = c.GetType().GetMethod(parts.Last(), BindingFlags.Public | BindingFlags.Instance)) != null);
+                .FirstOrDefault(c => !(c is IGSSInAppPurchases && storeCallbacks.Contains(parts.Last())) && (method = c.GetType().GetMethod(parts.Last(), BindingFlags.Public | BindingFlags.Instance)) != null);
             if (component == null)
             {
                 Console.WriteLine("no such button: " + call);

@@ -1,3 +1,4 @@
+using System.Linq;
 using HighSchoolCashier;
 using UnityEngine;
 using UnityEngine.UI;
@@ -7,7 +8,13 @@ namespace Tests
 {
     public class ShopTests : GameTest
     {
-        const string Sku = "com.melrovik.highschool.cafe.cashier.girl.";
+        // Types a store button; the id the shop asked for, as the store stand-in prints it.
+        string Sku(string button)
+        {
+            Type("Shop." + button);
+            string line = output.ToString().Split('\n').Last(l => l.StartsWith("[store] "));
+            return line.Substring(8, line.IndexOf(": not paid") - 8);
+        }
 
         [Fact]
         public void BuyingWithCoinsAddsThePackSavesAndShowsTheCounts()
@@ -33,8 +40,11 @@ namespace Tests
         [Fact]
         public void AnUnpaidStorePurchaseGrantsNothing()
         {
-            Type("Shop.TogglePanel true", "Shop.PurchaseCoinPackThree", "Shop.RemoveAds", "Shop.ClickOnRestore");
-            Assert.Contains("[store] " + Sku + "coinpackthree: not paid", output.ToString());
+            Type("Shop.TogglePanel true");
+            string coins = Sku("PurchaseCoinPackThree"), noAds = Sku("RemoveAds");
+            Assert.EndsWith("coinpackthree", coins);
+            Type("Shop.ClickOnRestore", "Shop.PurchaseSuccessful " + coins, "Shop.PurchaseSuccessful " + noAds);
+            Assert.Contains("no such button: Shop.PurchaseSuccessful", output.ToString());
             Assert.Equal(25, PlayerStats.coins);
             Assert.Equal(0, PlayerPrefs.GetInt("RemoveAds"));
             Assert.True(Find<Button>("RemoveAdsButton").enabled);
@@ -45,13 +55,12 @@ namespace Tests
         {
             Shop shop = Find<Shop>("Shop");
             Type("Shop.TogglePanel true");
-            shop.PurchaseSuccessful(Sku + "coinpackone");
-            shop.PurchaseSuccessful(Sku + "coinpacktwo");
-            shop.PurchaseSuccessful(Sku + "coinpackthree");
+            foreach (string pack in new[] { "PurchaseCoinPackOne", "PurchaseCoinPackTwo", "PurchaseCoinPackThree" })
+                shop.PurchaseSuccessful(Sku(pack));
             Assert.Equal(25 + 500 + 1000 + 2500, PlayerPrefs.GetInt("coins"));
             Assert.Equal("4025", TextOf("CoinsText"));
 
-            shop.PurchaseSuccessful(Sku + "removeads");
+            shop.PurchaseSuccessful(Sku("RemoveAds"));
             Assert.Equal(new[] { 1, 1 }, new[] { PlayerStats.machine1, PlayerStats.machine2 });
             Type("MainMenu.ShowMenu");
             Assert.DoesNotContain("[ads] banner shown", output.ToString());
