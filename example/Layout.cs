@@ -113,8 +113,8 @@ namespace Host
             complete.particles = new GameObject[0];
             manager.levelComplete = complete;
 
-            manager.levelFailed = Panel("LevelFailed").AddComponent<LevelFailed>();
-            Panel("PauseMenu").AddComponent<PauseMenu>();
+            manager.levelFailed = Panel("LevelFailed", true).AddComponent<LevelFailed>();
+            Panel("PauseMenu", true).AddComponent<PauseMenu>();
 
             manager.level = BuildLevel(manager);
             Engine.Load();
@@ -263,9 +263,9 @@ namespace Host
             return go;
         }
 
-        static GameObject Panel(string name)
+        static GameObject Panel(string name, bool picture = false)
         {
-            GameObject panel = Make(name);
+            GameObject panel = picture ? Picture(name, null).gameObject : Make(name);
             panel.SetActive(false);
             return panel;
         }

@@ -85,12 +85,13 @@ namespace Tests
         {
             StartLevel(0);
             Type("wait 220");
-            Assert.True(Find<LevelFailed>("LevelFailed").gameObject.activeSelf);
+            Assert.Contains("LevelFailed: levelfailed", Look());
             Assert.Contains("SoundSource: levelFailedSound", Look());
             Assert.Equal(0, PlayerStats.levelStars[0]);
             Type("GameManager.BackToLevels");
-            Assert.False(Find<LevelFailed>("LevelFailed").gameObject.activeSelf);
+            Assert.DoesNotContain("LevelFailed", Look());
             Assert.Contains("Lock2", Look());
+            Assert.Contains("MusicSource: selectionScreenMusic playing", Look());
         }
 
         [Fact]

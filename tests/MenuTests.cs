@@ -104,9 +104,9 @@ namespace Tests
         public void PauseShowsAndHides()
         {
             Type("PauseMenu.TogglePanel true");
-            Assert.True(Find<PauseMenu>("PauseMenu").gameObject.activeSelf);
+            Assert.Contains("PauseMenu: pausemenu", Look());
             Type("PauseMenu.TogglePanel false");
-            Assert.False(Find<PauseMenu>("PauseMenu").gameObject.activeSelf);
+            Assert.DoesNotContain("PauseMenu", Look());
         }
     }
 }

@@ -152,6 +152,7 @@ namespace HighSchoolCashier
             levelFailed.UnloadFailed();
             level.Unload();
             OpenChapter();
+            SoundManager.instance.PlaySelectionMusic();
         }
     }
 }
