@@ -40,18 +40,16 @@ namespace Host
             }
         }
 
-        // The store's callbacks are no buttons: only the store calls them.
-        static readonly string[] storeCallbacks = typeof(IGSSInAppPurchases).GetMethods().Select(m => m.Name).ToArray();
-
         // A button may name a component on an inactive object, as a pause button names the pause
-        // panel; an active object of that name comes first.
+        // panel; an active object of that name comes first. The store's callbacks are no buttons:
+        // only the store calls them.
         static void Click(string call, string argument)
         {
             string[] parts = call.Split('.');
             MethodInfo method = null;
             Component component = Engine.Objects.Where(go => go.name == parts[0]).OrderBy(go => !go.activeInHierarchy)
                 .SelectMany(go => go.GetComponents<Component>())
-                .FirstOrDefault(c => !(c is IGSSInAppPurchases && storeCallbacks.Contains(parts.Last())) && (method = c.GetType().GetMethod(parts.Last(), BindingFlags.Public | BindingFlags.Instance)) != null);
+                .FirstOrDefault(c => !(c is IGSSInAppPurchases && typeof(IGSSInAppPurchases).GetMethod(parts.Last()) != null) && (method = c.GetType().GetMethod(parts.Last(), BindingFlags.Public | BindingFlags.Instance)) != null);
             if (component == null)
             {
                 Console.WriteLine("no such button: " + call);

@@ -13,7 +13,7 @@ namespace Tests
         {
             Type("Shop." + button);
             string line = output.ToString().Split('\n').Last(l => l.StartsWith("[store] "));
-            return line.Substring(8, line.IndexOf(": not paid") - 8);
+            return line.Split(' ')[1].TrimEnd(':');
         }
 
         [Fact]
