@@ -26,6 +26,8 @@ namespace Tests
             Items other = Level.instance.activeItems.First(item => item != Ordered());
             Type("drag " + other.gameObject.name + " 0 24");
             Assert.Contains("nothing to drag", output.ToString());
+            Type("Level.Robot", "wait 1");
+            Assert.All(Level.instance.activeItems, item => Assert.False(item.GetComponent<Image>().raycastTarget));
         }
 
         [Fact]
@@ -56,7 +58,8 @@ namespace Tests
             Assert.Equal("Incorrect Price Entered", TextOf("POSText"));
             EnterPrice("1.2.5");
             Assert.Equal("Incorrect Price Entered", TextOf("POSText"));
-            Type("POSMachine.EnterCost 7", "POSMachine.Clear");
+            Type("POSMachine.EnterCost 7", "POSMachine.Clear", "POSMachine.AddCost");
+            Assert.Equal("Incorrect Price Entered", TextOf("POSText"));
             EnterPrice(prices[0].ToString());
             Assert.Equal("Total Cost: $" + prices[0].ToString("0.00"), TextOf("POSText"));
             Assert.Equal("+ $" + prices[0].ToString("0.00") + "\n", TextOf("History"));
@@ -117,6 +120,8 @@ namespace Tests
         [Fact]
         public void PatienceDrainsAndATimedOutCustomerLeavesAngryUncounted()
         {
+            // A fixed draw: the second customer's change is more than one cent.
+            Level.random = Customer.random = new System.Random(1);
             StartLevel(0);
             Type("wait 20");
             Assert.Equal(1 - 25 / 66f, Find<Image>("Patience1").fillAmount, 3);
@@ -127,6 +132,14 @@ namespace Tests
             Type("wait 2");
             Assert.Equal("0/3", TextOf("ServedText"));
             Assert.Same(Find<Customer>("Customer2"), Customer.instance);
+
+            // The change handed over so far goes when the customer walks out unpaid.
+            Type("wait 8");
+            PutOrderOnBelt();
+            RingUp();
+            Type("drag " + Wallet.instance.spawn.gameObject.name + " -1 26", "wait 1", "drag Coin1 5 26.5", "wait 60");
+            Assert.Same(Find<Customer>("Customer3"), Customer.instance);
+            Assert.DoesNotContain("Coin1(Clone)", Look());
         }
 
         [Fact]
@@ -137,6 +150,8 @@ namespace Tests
             Assert.Equal(1f, Find<Image>("Patience1").fillAmount);
             Assert.Equal("face1", Find<Image>("Customer1").sprite.name);
             Assert.Equal(new[] { "4", "4" }, new[] { TextOf("CandyCount"), PlayerPrefs.GetInt("candy").ToString() });
+            Type("Level.FeedCandy", "Level.FeedCandy", "wait 1.1");
+            Assert.DoesNotContain("Candy(Clone)", Look());
 
             Type("Level.Robot", "wait 2");
             Assert.Equal("2", TextOf("RobotCount"));

@@ -117,12 +117,12 @@ namespace HighSchoolCashier
                 if (tempTime == 0)
                 {
                     served = false;
-                    Currency.clones.Clear();
                     Receipt.instance.ResetReceipt();
                     POSMachine.instance.cashRegister.SetActive(false);
                     Wallet.instance.DisableWallet();
                     Wallet.instance.ResetWallet();
                     ExitCounter();
+                    Currency.clones.Clear();
                 }
             }
         }
@@ -270,6 +270,7 @@ namespace HighSchoolCashier
                 float posY = ActiveItems[i].position.y;
                 ActiveItems[i].gameObject.transform.position = new Vector3(posX, posY, 0);
                 ActiveItems[i].gameObject.transform.localScale = new Vector3(1, 1, 1);
+                ActiveItems[i].GetComponentInParent<Image>().raycastTarget = false;
             }
         }
 

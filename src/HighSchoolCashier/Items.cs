@@ -131,7 +131,7 @@ namespace HighSchoolCashier
             float backY = Camera.main.ScreenToWorldPoint(eventData.position).y;
 
             // Drop area in world units: right of x -1.5 and below y 26.5 counts as the counter.
-            if (backX >= -1.5f && backY <= 26.5)
+            if (dragable && backX >= -1.5f && backY <= 26.5)
             {
                 // The clone is placed at the saved shelf position and returned to the shelf
                 // parent, so a copy stays on the shelf.
@@ -163,13 +163,17 @@ namespace HighSchoolCashier
         public void OnBeginDrag(PointerEventData eventData)
         {
 
-            // Only the requested product is reparented for dragging; tempParent is set here and
+            // Only the requested product is dragged and reparented; tempParent is set here and
             // used by the clone.
             if (itemCheck == itemNo)
             {
                 dragable = true;
                 tempParent = gameObject.transform.parent.transform;
                 gameObject.transform.SetParent(counterItems.transform);
+            }
+            else
+            {
+                dragable = false;
             }
 
         }

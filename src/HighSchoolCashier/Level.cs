@@ -154,6 +154,8 @@ namespace HighSchoolCashier
         /// </summary>
         IEnumerator AnimateCandy()
         {
+            // Each feed keeps its own copy, as a second feed within the second sets something anew.
+            GameObject copy = something;
             yield return new WaitForSeconds(1f);
             SoundManager.instance.PlayOrderItemPopSound();
             customer.tempTime = customer.customerTime;
@@ -164,7 +166,7 @@ namespace HighSchoolCashier
             PlayerStats.SaveShopOptions();
             GameManager.instance.levelInstructions.candyGamePlay.text = PlayerStats.coolCandy.ToString(); //update UI text - gameplay
             // Destroys the flying candy copy once its effect has been applied.
-            Destroy(something);
+            Destroy(copy);
         }
         /// <summary>
         /// Launches a candy copy from candyPos1 toward candyPos2; with no candy left only the error
@@ -207,7 +209,6 @@ namespace HighSchoolCashier
                 PlayerStats.robots--;
                 PlayerStats.SaveShopOptions();
                 GameManager.instance.levelInstructions.robotsGamePlay.text = PlayerStats.robots.ToString(); //update UI text - gameplay
-                Currency.clones.Clear();
                 Receipt.instance.ResetReceipt();
                
                 POSMachine.instance.cashRegister.SetActive(false);
@@ -215,6 +216,7 @@ namespace HighSchoolCashier
                 Wallet.instance.ResetWallet();
                 customer.StopCoroutines();
                 customer.ExitCounter();
+                Currency.clones.Clear();
 
             }
             else

@@ -159,12 +159,12 @@ namespace HighSchoolCashier
             decimalCount = 0;
             // ParseText also sets decimalCount, which must be read before any other ParseText
             // call.
-            int temp1 = ParseText(tempCost);
+            int temp1 = ParseText(tempCost ?? string.Empty);
             
-            // More than one decimal point is rejected before float.Parse is tried.
-            if (decimalCount < 2)
+            // More than one decimal point, nothing typed or a lone point is rejected.
+            float temp; //totalCost from buttons = temp
+            if (decimalCount < 2 && float.TryParse(tempCost, out temp))
             {
-                float temp = float.Parse(tempCost); //totalCost from buttons = temp
                 bool correctAmt = false;
                 for (int i = 0; i < currentItemCost.Count; i++) //check if temp is 
                 {
@@ -178,8 +178,9 @@ namespace HighSchoolCashier
                         int toDisplay = ParseText(cost.ToString());
                         POSMachineText.text = "Total Cost: $" + PrintCost(toDisplay, cost.ToString()); //update text
                         toShow = POSMachineText.text;
-                        // A matched price is zeroed so the same item can't be counted twice.
-                        currentItemCost[i] = 0;
+                        // A matched price is set to NaN, which equals nothing, so the same item
+                        // can't be counted twice.
+                        currentItemCost[i] = float.NaN;
                         itemCount++;
                         historyText.text = historyText.text + "+ $" + PrintCost(temp1, tempCost) + "\n";
 
