@@ -127,15 +127,15 @@ namespace HighSchoolCashier
             if (soundToggle)
             {              
 
-                // The click plays before the sources are disabled, so it is still heard when
-                // muting.
-                instance.PlayButtonSound();
                 soundOffImage.SetActive(true);
                 soundOnImage.SetActive(false);
                 soundToggle = false;
                 sound.enabled = soundToggle;
                 voiceOver.enabled = soundToggle;
                 soundTwo.enabled = soundToggle;
+                // The click plays after the sources are disabled and before the choice is saved;
+                // it turns soundTwo back on, so it is still heard when muting.
+                instance.PlayButtonSound();
                 PlayerPrefs.SetInt("soundStatus", 0);
             }
             else
@@ -182,10 +182,13 @@ namespace HighSchoolCashier
                 instance.music.Play();
             }
             music.enabled = musicToggle;
+            // The music setting also governs ambience.
+            ambience.enabled = musicToggle;
            
             if (musicToggle)
             {
                 music.Play();
+                ambience.Play();
                 
             }
         }
@@ -368,6 +371,8 @@ namespace HighSchoolCashier
                 // Played at half volume; WaitThenIncrease restores full volume after 1.5 s.
                 sound.volume = 0.5f;
                 sound.Play();
+                // A running wait is restarted, so the later sound keeps its lowered volume.
+                StopCoroutine("WaitThenIncrease");
                 StartCoroutine("WaitThenIncrease");
             }
         }
@@ -393,6 +398,7 @@ namespace HighSchoolCashier
                 soundTwo.volume = 0.6f;
                 soundTwo.loop = false;
                 soundTwo.Play();
+                StopCoroutine("WaitThenIncrease");
                 StartCoroutine("WaitThenIncrease");
             }
         }
