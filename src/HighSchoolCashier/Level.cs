@@ -154,7 +154,7 @@ namespace HighSchoolCashier
         /// </summary>
         IEnumerator AnimateCandy()
         {
-            // Each feed keeps its own copy, as a second feed within the second sets something anew.
+            // A second feed within a second sets something anew, so each feed keeps its own copy.
             GameObject copy = something;
             yield return new WaitForSeconds(1f);
             SoundManager.instance.PlayOrderItemPopSound();
