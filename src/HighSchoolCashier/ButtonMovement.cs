@@ -94,7 +94,7 @@ namespace HighSchoolCashier
         {
             // The object is deactivated only after the move completes, so the slide back stays
             // visible.
-            LeanTween.move(privacyPolicy, aboutPosition.position, 0.1f).setOnComplete(()=> { privacyPolicy.SetActive(false); }); ;
+            LeanTween.move(privacyPolicy, aboutPosition.position, 0.1f).setOnComplete(()=> { privacyPolicy.SetActive(false); });
             aboutStatus = false;
         }
 

@@ -45,8 +45,7 @@ namespace HighSchoolCashier
         public void SpawnClone()
         {
             Debug.Log("cloning");
-            temp = new GameObject();
-            temp = Instantiate(gameObject, spawnPosition.transform.position, Quaternion.identity) as GameObject;
+            temp = Instantiate(gameObject, spawnPosition.transform.position, Quaternion.identity);
             // Raycasts are switched back on here because the clone copies this object's Image.
             gameObject.GetComponentInParent<Image>().raycastTarget = true;
             clones.Add(temp);
@@ -170,7 +169,7 @@ namespace HighSchoolCashier
                     // The particle is placed 5 units nearer in z so it draws in front of the item.
                     Vector3 spawnLocation = new Vector3(transform.position.x,transform.position.y,transform.position.z-5);
                     SoundManager.instance.PlayIncorrectSound();
-                    var particle = Instantiate(wrongClickParticle, spawnLocation, Quaternion.Euler(180, 0, 0)) as GameObject;
+                    var particle = Instantiate(wrongClickParticle, spawnLocation, Quaternion.Euler(180, 0, 0));
                     particle.transform.SetParent(gameObject.transform.parent);
                     Destroy(particle, 1.3f);
                 }

@@ -161,7 +161,6 @@ namespace HighSchoolCashier
 
         public void PlaceOrder()
         {
-            orders = new List<int>();
             // Picks orderCount different item indices. orderImage must have at least orderCount
             // slots.
             orders = GenerateRandom(orderCount, ActiveItems.Length);
@@ -225,8 +224,7 @@ namespace HighSchoolCashier
             // the items are reset.
             for (int i = 0; i < Currency.clones.Count; i++)
             {
-                GameObject go = Currency.clones[i];
-                DestroyImmediate(go);
+                DestroyImmediate(Currency.clones[i]);
             }
 
             StopCoroutine("DrainPatience");

@@ -120,7 +120,6 @@ namespace HighSchoolCashier
             //set item scale and size
             //disable raycast target
             activeItems = new List<Items>();
-            foodIndex = new List<int>();
             // Indexes are unique, so no food object is placed twice; itemCount must not exceed
             // foodCount, positions or inactiveItems.
             foodIndex = GenerateRandom(itemCount, foodCount);
@@ -177,7 +176,6 @@ namespace HighSchoolCashier
             if (PlayerStats.coolCandy >= 1)
             {
                 
-                something = new GameObject();
                 something =Instantiate(candy, new Vector3(candyPos1.transform.position.x, candyPos1.transform.position.y, 0), Quaternion.identity);
                 something.transform.SetParent(candyPos1.transform.parent);
                 something.GetComponentInParent<RectTransform>().sizeDelta = new Vector2(30, 30);

@@ -91,12 +91,11 @@ namespace HighSchoolCashier
                 
                 for (int i = 0; i < temp; i++)
                 {
-                    int number = i;
                     while (x < 1)
                     {
                         yield return new WaitForSeconds(.025f);
                         // A fourth star slot (index 3) is skipped and not scaled.
-                        if(number == 3)
+                        if(i == 3)
                         {
                             break;
                         }
@@ -114,7 +113,7 @@ namespace HighSchoolCashier
                     x = 0;
                     y = 0;
                     z = 0;
-                    if (number == temp - 1)
+                    if (i == temp - 1)
                     {
                         for (int j = 0; j < temp; j++)
                         {

@@ -45,14 +45,14 @@ namespace HighSchoolCashier
 
             if (levelAsset)
             {
-                jsonString = levelAsset.text.ToString();
+                jsonString = levelAsset.text;
                 levelData = JsonMapper.ToObject(jsonString);
                 GetLevelInfo();
 
             }
             if (priceAsset)
             {
-                jsonString = priceAsset.text.ToString();
+                jsonString = priceAsset.text;
                 itemPrices = JsonMapper.ToObject(jsonString);
                 GetItemInfo();
             }

@@ -36,9 +36,7 @@ namespace HighSchoolCashier
             // Change notes spawned during payment are removed before the receipt prints.
             for (int i = 0; i < Currency.clones.Count; i++)
             {
-                GameObject cloneToRemove = Currency.clones[i];
-                DestroyImmediate(cloneToRemove);
-                
+                DestroyImmediate(Currency.clones[i]);
             }
             // Started by name so that it can be stopped by the same string.
             StartCoroutine("FillReceipt");

@@ -163,8 +163,6 @@ namespace HighSchoolCashier
         public void MusicToggle(bool level)
         {
             instance.PlayButtonSound();
-            AudioClip clip = levelMusic;
-
             if (musicToggle)
             {
                 musicToggle = false;
@@ -178,7 +176,7 @@ namespace HighSchoolCashier
                 PlayerPrefs.SetInt("MusicStatus", 1);
                 musicOnImage.SetActive(true);
                 musicOffImage.SetActive(false);
-                music.clip = clip;
+                music.clip = levelMusic;
                 instance.music.Play();
             }
             music.enabled = musicToggle;

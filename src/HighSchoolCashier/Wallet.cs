@@ -67,7 +67,6 @@ namespace HighSchoolCashier
 
         void SpawnCurrencyNotes()
         {
-            spawn = new Currency();
             spawn = CalculateCurrency(price);
             spawn.gameObject.SetActive(true);
             spawn.gameObject.GetComponentInParent<Image>().raycastTarget = true;
