@@ -1,5 +1,5 @@
-// Stand-in for the game engine's UI and event types (namespaces UnityEngine.UI,
-// UnityEngine.EventSystems and UnityEngine.AI): only the members the game's scripts call.
+// Stand-in for the game engine's UI and event types (namespaces UnityEngine.UI and
+// UnityEngine.EventSystems): only the members the game's scripts call.
 namespace UnityEngine.UI
 {
     public class Image : Behaviour
@@ -45,8 +45,4 @@ namespace UnityEngine.EventSystems
     public interface IBeginDragHandler { void OnBeginDrag(PointerEventData eventData); }
     public interface IDragHandler { void OnDrag(PointerEventData eventData); }
     public interface IEndDragHandler { void OnEndDrag(PointerEventData eventData); }
-}
-
-namespace UnityEngine.AI
-{
 }
