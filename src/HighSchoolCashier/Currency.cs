@@ -15,7 +15,7 @@ namespace HighSchoolCashier
         public float value;
         public GameObject registerPosition;
         public GameObject walletPosition;
-        public GameObject temp;
+        public GameObject clone;
         public GameObject wrongClickParticle;
 
         public bool fromWallet = false;
@@ -45,16 +45,16 @@ namespace HighSchoolCashier
         public void SpawnClone()
         {
             Debug.Log("cloning");
-            temp = Instantiate(gameObject, spawnPosition.transform.position, Quaternion.identity);
+            clone = Instantiate(gameObject, spawnPosition.transform.position, Quaternion.identity);
             // Raycasts are switched back on here because the clone copies this object's Image.
             gameObject.GetComponentInParent<Image>().raycastTarget = true;
-            clones.Add(temp);
-            temp.transform.SetParent(gameObject.transform.parent);
-            temp.transform.localScale = new Vector3(1, 1, 1);
+            clones.Add(clone);
+            clone.transform.SetParent(gameObject.transform.parent);
+            clone.transform.localScale = new Vector3(1, 1, 1);
             // The copy counts as a register item even if this one was taken from the wallet.
-            temp.GetComponentInParent<Currency>().fromWallet = false;
-            temp.GetComponentInParent<RectTransform>().sizeDelta = gameObject.GetComponentInParent<RectTransform>().sizeDelta;
-            temp.GetComponentInParent<Currency>().value = value;
+            clone.GetComponentInParent<Currency>().fromWallet = false;
+            clone.GetComponentInParent<RectTransform>().sizeDelta = gameObject.GetComponentInParent<RectTransform>().sizeDelta;
+            clone.GetComponentInParent<Currency>().value = value;
         }
 
         public void MoveToRegister()

@@ -336,11 +336,11 @@ namespace HighSchoolCashier
             // messages.
             int msgNo = Random.Range(0, 3);
             char[] msgChar = message[msgNo].ToCharArray();
-            string temp = string.Empty;
+            string typed = string.Empty;
             for (int i = 0; i < msgChar.Length; i++)
             {
-                temp += msgChar[i];
-                orderText.text = temp;
+                typed += msgChar[i];
+                orderText.text = typed;
                 SoundManager.instance.PlayCalculatorSound();
                 yield return new WaitForSeconds(0.06f);
             }

@@ -39,7 +39,7 @@ namespace HighSchoolCashier
         public GameObject uiTargetText;
         public GameObject candy;
         public GameObject candyPos1, candyPos2;
-        public GameObject something;
+        public GameObject flyingCandy;
         //supply ui Text References
         public Text coolCandyText;
         public Text traysText;
@@ -98,12 +98,12 @@ namespace HighSchoolCashier
         {
 
             ConsoliGSSUtills.logScreen("Add button Clicked");
-            StartCoroutine(showAdd3());
+            StartCoroutine(showButtonAd());
         }
         /// <summary>
         /// Waits one second before requesting ad 5.
         /// </summary>
-        IEnumerator showAdd3()
+        IEnumerator showButtonAd()
         {
             yield return new WaitForSeconds(1f);
             ConsoliGSSUtills.showAd(5);
@@ -152,8 +152,8 @@ namespace HighSchoolCashier
         /// </summary>
         IEnumerator AnimateCandy()
         {
-            // A second feed within a second sets something anew, so each feed keeps its own copy.
-            GameObject copy = something;
+            // A second feed within a second sets flyingCandy anew, so each feed keeps its own copy.
+            GameObject copy = flyingCandy;
             yield return new WaitForSeconds(1f);
             SoundManager.instance.PlayOrderItemPopSound();
             customer.tempTime = customer.customerTime;
@@ -175,12 +175,12 @@ namespace HighSchoolCashier
             if (PlayerStats.coolCandy >= 1)
             {
                 
-                something =Instantiate(candy, new Vector3(candyPos1.transform.position.x, candyPos1.transform.position.y, 0), Quaternion.identity);
-                something.transform.SetParent(candyPos1.transform.parent);
-                something.GetComponentInParent<RectTransform>().sizeDelta = new Vector2(30, 30);
+                flyingCandy =Instantiate(candy, new Vector3(candyPos1.transform.position.x, candyPos1.transform.position.y, 0), Quaternion.identity);
+                flyingCandy.transform.SetParent(candyPos1.transform.parent);
+                flyingCandy.GetComponentInParent<RectTransform>().sizeDelta = new Vector2(30, 30);
                
-                something.transform.localScale = candyPos1.transform.localScale;
-                LeanTween.move(something, new Vector3(candyPos2.transform.position.x, candyPos2.transform.position.y, 0), .9f);
+                flyingCandy.transform.localScale = candyPos1.transform.localScale;
+                LeanTween.move(flyingCandy, new Vector3(candyPos2.transform.position.x, candyPos2.transform.position.y, 0), .9f);
                 
                 // StartCoroutine fails on an inactive object, so the timer effect runs only while
                 // this level is active.

@@ -15,7 +15,7 @@ namespace HighSchoolCashier
         public GameObject[] grayStars;
         public Text coins;
         public GameObject[] particles;
-        int temp;
+        int starCount;
         float x, y, z;
         
         /// <summary>
@@ -42,7 +42,7 @@ namespace HighSchoolCashier
 
         public void Summary(int starsCount, int score)
         {
-            temp = starsCount;
+            starCount = starsCount;
             for (int i = 0; i < starsCount; i++)
             {
                 stars[i].gameObject.SetActive(true);
@@ -82,14 +82,14 @@ namespace HighSchoolCashier
         {
             yield return new WaitForSeconds(.3f);
             // Zero stars means there is nothing to animate.
-            if (temp <= 0)
+            if (starCount <= 0)
             {
                 yield break;
             }
             while (true)
             {
                 
-                for (int i = 0; i < temp; i++)
+                for (int i = 0; i < starCount; i++)
                 {
                     while (x < 1)
                     {
@@ -113,9 +113,9 @@ namespace HighSchoolCashier
                     x = 0;
                     y = 0;
                     z = 0;
-                    if (i == temp - 1)
+                    if (i == starCount - 1)
                     {
-                        for (int j = 0; j < temp; j++)
+                        for (int j = 0; j < starCount; j++)
                         {
                             stars[j].GetComponentInParent<Animator>().enabled = true;
                         }

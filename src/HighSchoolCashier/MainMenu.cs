@@ -69,10 +69,10 @@ namespace HighSchoolCashier
 
                 ConsoliGSSUtills.logScreen("Exit Ad Pressed");
                 exitdialogue.SetActive(true);
-                StartCoroutine(showAdd0());
+                StartCoroutine(showExitAd());
             }
         }
-        IEnumerator showAdd0()
+        IEnumerator showExitAd()
         {
             yield return new WaitForSeconds(2f);
             ConsoliGSSUtills.showAd(0);

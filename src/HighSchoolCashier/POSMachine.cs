@@ -20,7 +20,7 @@ namespace HighSchoolCashier
         /// across instances and reset in Awake and ResetMachine.
         /// </summary>
         public static int index;
-        public static int index2;
+        public static int trayParentIndex;
         public GameObject conveyorBelt;
         public float cost;
         public float change;
@@ -56,7 +56,7 @@ namespace HighSchoolCashier
                 Destroy(gameObject);
             itemCount = 0;
             index = 0;
-            index2 = 0;
+            trayParentIndex = 0;
             currentItems = new List<Items>();
             currentItemCost = new List<float>();
             historyText.text = string.Empty;
@@ -159,20 +159,20 @@ namespace HighSchoolCashier
             decimalCount = 0;
             // ParseText also sets decimalCount, which must be read before any other ParseText
             // call.
-            int temp1 = ParseText(tempCost ?? string.Empty);
+            int typedDecimals = ParseText(tempCost ?? string.Empty);
             
             // More than one decimal point, nothing typed or a lone point is rejected.
-            float temp; //totalCost from buttons = temp
-            if (decimalCount < 2 && float.TryParse(tempCost, out temp))
+            float typedPrice; //totalCost from buttons = typedPrice
+            if (decimalCount < 2 && float.TryParse(tempCost, out typedPrice))
             {
                 bool correctAmt = false;
-                for (int i = 0; i < currentItemCost.Count; i++) //check if temp is 
+                for (int i = 0; i < currentItemCost.Count; i++) //check if typedPrice is 
                 {
                     // Exact float equality works only because typed and stored prices parse from
                     // the same decimal text.
-                    if (temp == currentItemCost[i]) //if it is the same as the one in the list
+                    if (typedPrice == currentItemCost[i]) //if it is the same as the one in the list
                     {
-                        cost = cost + temp; // POSMachine cash register total amt. = costTextvalue
+                        cost = cost + typedPrice; // POSMachine cash register total amt. = costTextvalue
                         
                         
                         int toDisplay = ParseText(cost.ToString());
@@ -182,7 +182,7 @@ namespace HighSchoolCashier
                         // can't be counted twice.
                         currentItemCost[i] = float.NaN;
                         itemCount++;
-                        historyText.text = historyText.text + "+ $" + PrintCost(temp1, tempCost) + "\n";
+                        historyText.text = historyText.text + "+ $" + PrintCost(typedDecimals, tempCost) + "\n";
 
                         correctAmt = true;
                         break;
@@ -226,7 +226,7 @@ namespace HighSchoolCashier
             SoundManager.instance.PlayItemMoveSound();
 
             // Each call moves the next item to its tray slot; SetTrayParent runs on finish, so
-            // tweens must finish in start order for index2 to match.
+            // tweens must finish in start order for trayParentIndex to match.
             LeanTween.move(currentItems[index].gameObject, trayPosition[index].transform.position, .6f).setOnComplete(SetTrayParent);
             //set item size and scale to tray's
             currentItems[index].gameObject.transform.localScale = trayPosition[index].transform.localScale;
@@ -242,8 +242,8 @@ namespace HighSchoolCashier
 
         void SetTrayParent()
         {
-            currentItems[index2].gameObject.transform.SetParent(trayPosition[index2].transform.parent);
-            index2++;
+            currentItems[trayParentIndex].gameObject.transform.SetParent(trayPosition[trayParentIndex].transform.parent);
+            trayParentIndex++;
         }
 
         /// <summary>
@@ -403,7 +403,7 @@ namespace HighSchoolCashier
             currentItems.Clear();
             itemCount = 0;
             index = 0;
-            index2 = 0;
+            trayParentIndex = 0;
             for (int i = 0; i < priceTag.Length; i++)
             {
                 priceTag[i].SetActive(false);
