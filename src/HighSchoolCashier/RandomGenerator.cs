@@ -6,10 +6,6 @@ namespace HighSchoolCashier
 public class RandomGenerator : MonoBehaviour {
 		public static System.Random random = new System.Random();
 
-		public RandomGenerator()
-		{
-
-		}
 		/// <summary>
 		/// Returns count distinct values from min to max-1 in shuffled order. When count exceeds
 		/// max - min, values below min can appear.
