@@ -65,7 +65,7 @@ namespace HighSchoolCashier
         {
             yield return new WaitForSeconds(0.2f);
 
-            POSMachine.instance.SubractChange(value);
+            POSMachine.instance.SubtractChange(value);
             POSMachine.instance.AcceptChange();
             Wallet.instance.ResetWallet();
             StopCoroutine("Wait");
@@ -102,7 +102,7 @@ namespace HighSchoolCashier
                     if (posX >= 3.3f && posX <= 6.5f && posY >= 25.5 && posY <= 27.5)
                     {
                         SpawnClone();
-                        POSMachine.instance.SubractChange(value);
+                        POSMachine.instance.SubtractChange(value);
                         gameObject.transform.localScale = walletPosition.transform.localScale;
                         LeanTween.move(gameObject, walletPosition.transform.position, 0.3f);
                         // The item is reparented only after the 0.3 second move has played, so it

@@ -299,7 +299,7 @@ namespace HighSchoolCashier
         {
                 yield return new WaitForSeconds(.25f);
                 conveyorBelt.GetComponentInParent<Animator>().enabled = true;
-                SoundManager.instance.PlayConveryorBeltSound();
+                SoundManager.instance.PlayConveyorBeltSound();
                 StartCoroutine("Delay");
                 StopCoroutine("TriggerAnimations");
         }
@@ -349,8 +349,8 @@ namespace HighSchoolCashier
             POSMachineText2.text = "Return: $" + PrintCost(toShow, change.ToString());
         }
 
-        //Subract amt from register
-        public void SubractChange(float cash)
+        //Subtract amt from register
+        public void SubtractChange(float cash)
         {
             if(cash <= change)
             {

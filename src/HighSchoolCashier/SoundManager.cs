@@ -386,7 +386,7 @@ namespace HighSchoolCashier
             StopCoroutine("WaitThenIncrease");
         }
 
-        public void PlayConveryorBeltSound()
+        public void PlayConveyorBeltSound()
         {
             // Unlike the other effects, this one also requires soundToggle.
             if (PlayerPrefs.GetInt("soundStatus", 1) == 1 && soundToggle)
