@@ -59,8 +59,6 @@ namespace UnityEngine
         bool active = true;
         internal bool awoken;
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name)
         {
             this.name = name;
